@@ -1,0 +1,59 @@
+using UnityEngine;
+using System.Collections;
+
+public class EffectObject : MonoBehaviour {
+
+	/// <summary>
+	/// Last object to run Awake wins; callers use it as a single shared instance.
+	/// </summary>
+	public static EffectObject Instance;
+
+	public GameObject _Object;
+	public float _Scale;
+
+	void Awake(){
+		Instance = this;
+	}
+	void Start () {
+	
+	}
+	void Update () {
+	
+	}
+
+	public void  EffectZoom(GameObject g){
+		EffectZoom1 (g);
+	}
+	private void EffectZoom1(GameObject g){
+		float scaleO = g.transform.localScale.x;
+		// Grows from a quarter of the start scale to double it, then shrinks back; e.g. 1 goes
+		// 0.25 to 2 then back to 1.
+		StartCoroutine (EffectZoom2(g, scaleO/4,scaleO));
+	}
+	IEnumerator EffectZoom2(GameObject g, float scale, float origin)
+	{
+		if (scale < origin+origin) {
+			scale += 0.1f;
+			g.transform.localScale = new Vector3 (scale, scale, 1f);
+			// Each step starts a new coroutine rather than looping, one frame-scaled wait per 0.1
+			// step.
+			yield return new WaitForSeconds(0.9f * Time.deltaTime);
+			StartCoroutine (EffectZoom2(g, scale,origin));
+		} else {
+			StartCoroutine (EffectZoom3(g, scale,origin));
+		}
+	}
+	IEnumerator EffectZoom3(GameObject g, float scale,float origin)
+	{
+		if (scale > origin) {
+			scale -= 0.05f;
+			g.transform.localScale = new Vector3 (scale, scale, 1f);
+			yield return new WaitForSeconds(0.2f * Time.deltaTime);
+			StartCoroutine (EffectZoom3(g, scale,origin));
+		} else {
+			// Snaps to the exact start scale so the 0.05 steps leave no drift.
+			scale = origin;
+			g.transform.localScale = new Vector3 (scale, scale, 1f);
+		}
+	}
+}

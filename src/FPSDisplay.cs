@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class FPSDisplay : MonoBehaviour {
+
+	float deltaTime = 0.0f;
+
+	void Update()
+	{
+		// Exponential moving average, each frame moving 10% toward the latest frame time to smooth
+		// the readout.
+		deltaTime += (Time.deltaTime - deltaTime) * 0.1f;
+	}
+
+	void OnGUI()
+	{
+		int w = Screen.width, h = Screen.height;
+		GUIStyle style = new GUIStyle ();
+		Rect rect = new Rect (50, 20, w, h / 20);
+		style.alignment = TextAnchor.MiddleCenter;
+		// Text height scales with the screen, one twentieth of its height.
+		style.fontSize = h / 20;
+		style.normal.textColor = new Color (0.0f, 0.0f, 0.5f, 1.0f);
+		float msec = deltaTime * 1000.0f;
+		float fps = 1.0f / deltaTime;
+		string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);
+		GUI.Label(rect, text, style);
+	}
+}

@@ -98,7 +98,7 @@ public class TextAppear : MonoBehaviour {
 	public static void  _ShowMeesergerText(string text,Vector3 pos,int color,int typemove,float time)
 	{
 		// SetUp is called before SetActive, so OnEnable sees this call's position and duration.
-		GameObject obj = PoolForAds.current.GetPoolObject(0);
+		GameObject obj = PoolPlayer.current.GetPoolObject(0);
 		TextAppear continuous = obj.GetComponent<TextAppear>();
 		continuous.SetUp(pos,text,color,typemove,time);
 		obj.SetActive(true);

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GooglePlay {
+	public static void ShowLeaderboar () {
+		Social.ShowLeaderboardUI ();
+	}
+}

@@ -528,7 +528,7 @@ namespace UnityEngine {
 	public class Sprite : Object {
 		public Texture2D texture;
 		public static Sprite Create (Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) {
-			return new Sprite { texture = texture, name = texture.name };
+			return new Sprite { texture = texture };
 		}
 	}
 
@@ -603,8 +603,8 @@ namespace UnityEngine {
 		static Dictionary<string, string> _keys;
 		static Dictionary<string, string> _Keys {
 			get {
-				string file = Environment.GetEnvironmentVariable ("PLAYERPREFS_FILE");
 				if (_keys == null) {
+					string file = Environment.GetEnvironmentVariable ("PLAYERPREFS_FILE");
 					_keys = new Dictionary<string, string> ();
 					if (file != null && File.Exists (file))
 						foreach (string l in File.ReadAllLines (file))
@@ -660,7 +660,7 @@ namespace UnityEngine {
 
 	/// <summary>The phone: PHONE_PACKAGES lists the installed packages, comma-separated.</summary>
 	public class AndroidJavaObject : IDisposable {
-		public string _class;
+		internal string _class;
 		public AndroidJavaObject (string className) {
 			_class = className;
 		}

@@ -146,7 +146,7 @@ public static class Scene {
 		Tap (PlayGame.current.CellPosition (row, column));
 	}
 
-	static string Shown (GameObject g) {
+	public static string Shown (GameObject g) {
 		return g.GetComponent<tk2dTextMesh> ()._shown;
 	}
 

@@ -497,7 +497,6 @@ namespace UnityEngine {
 	public class LineRenderer : Renderer {
 		public bool useWorldSpace;
 		public Vector3[] _positions = new Vector3[0];
-		public float _width;
 		public void SetVertexCount (int count) {
 			Array.Resize (ref _positions, count);
 		}
@@ -505,7 +504,6 @@ namespace UnityEngine {
 			_positions[index] = position;
 		}
 		public void SetWidth (float start, float end) {
-			_width = start;
 		}
 	}
 
@@ -601,22 +599,21 @@ namespace UnityEngine {
 	/// <summary>Kept in memory, and in the file that PLAYERPREFS_FILE names, if any, one key=value a line.</summary>
 	public static class PlayerPrefs {
 		static Dictionary<string, string> _keys;
+		static string _file { get { return Environment.GetEnvironmentVariable ("PLAYERPREFS_FILE"); } }
 		static Dictionary<string, string> _Keys {
 			get {
 				if (_keys == null) {
-					string file = Environment.GetEnvironmentVariable ("PLAYERPREFS_FILE");
 					_keys = new Dictionary<string, string> ();
-					if (file != null && File.Exists (file))
-						foreach (string l in File.ReadAllLines (file))
+					if (_file != null && File.Exists (_file))
+						foreach (string l in File.ReadAllLines (_file))
 							_keys[l.Substring (0, l.IndexOf ('='))] = l.Substring (l.IndexOf ('=') + 1);
 				}
 				return _keys;
 			}
 		}
 		static void _Write () {
-			string file = Environment.GetEnvironmentVariable ("PLAYERPREFS_FILE");
-			if (file != null)
-				File.WriteAllLines (file, _keys.Select (k => k.Key + "=" + k.Value));
+			if (_file != null)
+				File.WriteAllLines (_file, _keys.Select (k => k.Key + "=" + k.Value));
 		}
 		public static int GetInt (string key) {
 			int v;

@@ -8,9 +8,6 @@ using Xunit;
 /// A test a job, each through the start's scene and taps.
 /// </summary>
 public class JobTests : GameTest {
-	static string Shown (GameObject g) {
-		return g.GetComponent<tk2dTextMesh> ()._shown;
-	}
 	static void TapPair (Point[] pair) {
 		Scene.TapCell (pair [0].x, pair [0].y);
 		Scene.TapCell (pair [1].x, pair [1].y);
@@ -29,7 +26,7 @@ public class JobTests : GameTest {
 		Assert.Equal (board, Game._Matrix);
 		Assert.Equal (46, Game._Blocks.Count);
 		Assert.Equal (new[] { 10, 9, 10, 1, 1 }, new[] { PlayGame._currentScore.Get (), Hearts, PlayGame._HighScore.Get (), PlayGame._Level, (int)PlayGame._currentTime });
-		Assert.Equal ("9", Shown (Game._HeartText));
+		Assert.Equal ("9", Scene.Shown (Game._HeartText));
 	}
 
 	[Fact]
@@ -63,7 +60,7 @@ public class JobTests : GameTest {
 		Start ();
 		Scene.TapCell (1, 1);
 		Scene.TapCell (1, 8);
-		Assert.Equal ("LEVEL:2", Shown (Game._LevelText));
+		Assert.Equal ("LEVEL:2", Scene.Shown (Game._LevelText));
 		Assert.Equal ("style 2", Game._BG.GetComponent<SpriteRenderer> ().sprite.name);
 		Assert.Equal (48, Game._Blocks.Count);
 	}
@@ -76,7 +73,7 @@ public class JobTests : GameTest {
 		Assert.Equal (hint [0]._ID, hint [1]._ID);
 		Assert.True (Game.CheckLine (hint [0], hint [1]));
 		Assert.Equal (new[] { 2, 9, 9 }, new[] { hint.Length, Hearts, PlayerPrefs.GetInt ("dbHeart") });
-		Assert.Equal ("9", Shown (Game._HeartText));
+		Assert.Equal ("9", Scene.Shown (Game._HeartText));
 		Assert.NotEqual (1f, Game._HeartText.transform.localScale.x);
 		Assert.Equal ("sound: sfx7", Said ());
 		Scene.Tap ("Help");
@@ -166,7 +163,7 @@ public class JobTests : GameTest {
 		Transform list = MyAds.GetInstance ()._ListGame.transform;
 		Assert.Equal (new[] { true, true, false }, Enumerable.Range (0, 3).Select (i => list.GetChild (i).gameObject.activeSelf));
 		Assert.Equal (new[] { "Farm Friends", "+ 3 Heart", "Sea Match", "+ 2 Heart" }, Enumerable.Range (0, 2).SelectMany (i =>
-			new[] { Shown (list.GetChild (i).GetChild (2).gameObject), Shown (list.GetChild (i).GetChild (0).GetChild (0).gameObject) }));
+			new[] { Scene.Shown (list.GetChild (i).GetChild (2).gameObject), Scene.Shown (list.GetChild (i).GetChild (0).GetChild (0).gameObject) }));
 		Assert.NotEmpty (list.GetChild (1).GetComponent<SpriteRenderer> ().sprite.texture._data);
 	}
 

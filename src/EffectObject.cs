@@ -25,7 +25,12 @@ public class EffectObject : MonoBehaviour {
 		EffectZoom1 (g);
 	}
 	private void EffectZoom1(GameObject g){
-		float scaleO = g.transform.localScale.x;
+		// The first scale seen for the object is kept, so a zoom started during another ends there too.
+		if (_Object != g) {
+			_Object = g;
+			_Scale = g.transform.localScale.x;
+		}
+		float scaleO = _Scale;
 		// Grows from a quarter of the start scale to double it, then shrinks back; e.g. 1 goes
 		// 0.25 to 2 then back to 1.
 		StartCoroutine (EffectZoom2(g, scaleO/4,scaleO));

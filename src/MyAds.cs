@@ -280,8 +280,8 @@ public class MyAds : MonoBehaviour {
 		gameObject.SetActive(false);
 	}
 	/// <summary>
-	/// Android-only lookup through JNI. Only an exception from the lookup shows the "not installed"
-	/// message. The Java references are disposed at the end.
+	/// Android-only lookup through JNI. No launch intent, or an exception from the lookup, shows the
+	/// "not installed" message. The Java references are disposed at the end.
 	/// </summary>
 	public void CheckAppInstall(int id)
 	{
@@ -298,7 +298,7 @@ public class MyAds : MonoBehaviour {
 		{
 			error=true;
 		}
-		if(error==true)
+		if(error==true || launchIntent==null)
 		{
 			TextAppear._ShowMeesergerText("You must installed this game!",this.transform.position,TextAppear._COLOR_RED_YE,TextAppear._MOVE_BLIND,4f);
 		}

@@ -655,7 +655,8 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>The phone: PHONE_PACKAGES lists the installed packages, comma-separated.</summary>
+	/// <summary>The phone: PHONE_PACKAGES lists the installed packages, comma-separated; another
+	/// package has no launch intent (null), and starting null throws.</summary>
 	public class AndroidJavaObject : IDisposable {
 		internal string _class;
 		public AndroidJavaObject (string className) {
@@ -670,7 +671,7 @@ namespace UnityEngine {
 			if (methodName == "getPackageManager")
 				return (T)(object)new AndroidJavaObject ("android.content.pm.PackageManager");
 			if (!(Environment.GetEnvironmentVariable ("PHONE_PACKAGES") ?? "").Split (',').Contains ((string)args[0]))
-				throw new Exception ("no launch intent for " + args[0]);
+				return default (T);
 			return (T)(object)new AndroidJavaObject ("launch " + args[0]);
 		}
 		public void Call (string methodName, params object[] args) {

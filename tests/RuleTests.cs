@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -109,6 +110,11 @@ public class RuleTests : GameTest {
 		}
 		Assert.InRange (most, 2f, 2.1f);
 		Assert.Equal (1f, heart.localScale.x);
+		EffectObject.Instance.EffectZoom (heart.gameObject);
+		Scene.Wait (25 * Scene._FrameTime);
+		EffectObject.Instance.EffectZoom (heart.gameObject);
+		Scene.Wait (80 * Scene._FrameTime);
+		Assert.Equal (1f, heart.localScale.x);
 	}
 
 	[Fact]
@@ -124,9 +130,22 @@ public class RuleTests : GameTest {
 	public void QueuedActionsRunOnTheNextUpdate () {
 		Engine.Reset ();
 		int runs = 0;
-		new GameObject ("AdHandler").AddComponent<AudienceNetwork.AdHandler> ().executeOnMainThread (() => runs++);
+		AudienceNetwork.AdHandler handler = new GameObject ("AdHandler").AddComponent<AudienceNetwork.AdHandler> ();
+		handler.executeOnMainThread (() => runs++);
 		Assert.Equal (0, runs);
 		Engine.Frame (Scene._FrameTime);
 		Assert.Equal (1, runs);
+		Thread[] ads = new Thread[2];
+		for (int k = 0; k < ads.Length; k++) {
+			ads [k] = new Thread (() => {
+				for (int i = 0; i < 1000000; i++)
+					handler.executeOnMainThread (() => runs++);
+			});
+			ads [k].Start ();
+		}
+		while (ads.Any (t => t.IsAlive))
+			Engine.Frame (Scene._FrameTime);
+		Engine.Frame (Scene._FrameTime);
+		Assert.Equal (2000001, runs);
 	}
 }

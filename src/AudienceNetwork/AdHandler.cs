@@ -12,13 +12,22 @@ namespace AudienceNetwork {
 		private static readonly Queue<Action> executeOnMainThreadQueue = new Queue<Action>();
 
 		public void executeOnMainThread(Action action) {
-			executeOnMainThreadQueue.Enqueue(action);
+			lock (executeOnMainThreadQueue) {
+				executeOnMainThreadQueue.Enqueue(action);
+			}
 		}
 
 		void Update() {
-			// Actions enqueued while draining also run in this same frame.
-			while (executeOnMainThreadQueue.Count > 0) {
-				executeOnMainThreadQueue.Dequeue().Invoke();
+			// Actions enqueued while draining also run in this same frame. Each runs outside the lock.
+			while (true) {
+				Action action;
+				lock (executeOnMainThreadQueue) {
+					if (executeOnMainThreadQueue.Count == 0) {
+						return;
+					}
+					action = executeOnMainThreadQueue.Dequeue();
+				}
+				action.Invoke();
 			}
 		}
 

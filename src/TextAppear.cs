@@ -63,32 +63,32 @@ public class TextAppear : MonoBehaviour {
 		transform.position=pos;
 		textMesh.text=s;
 		// A typecolor outside 0..5 leaves the colours from the object's previous use.
-		if(typecolor == 0)  // _COLOR_RED_YE
+		if(typecolor == _COLOR_RED_YE)
 		{
 			textMesh.color=Color.red;
 			textMesh.color2=Color.yellow;
 		}
-		else if(typecolor == 1) // _COLORGREEN_YE
+		else if(typecolor == _COLORGREEN_YE)
 		{
 			textMesh.color=Color.green;
 			textMesh.color2=Color.yellow;
 		}
-		else if(typecolor == 2) // _COLORGREY_YE
+		else if(typecolor == _COLORGREY_YE)
 		{
 			textMesh.color=Color.grey;
 			textMesh.color2=Color.yellow;
 		}
-		else if(typecolor == 3) // _COLORBLUE_CYAN
+		else if(typecolor == _COLORBLUE_CYAN)
 		{
 			textMesh.color=Color.blue;
 			textMesh.color2=Color.cyan;
 		}
-		else if(typecolor == 4) // _COLORWHITE_BLACK
+		else if(typecolor == _COLORWHITE_BLACK)
 		{
 			textMesh.color=Color.white;
 			textMesh.color2=Color.black;
 		}
-		else if(typecolor == 5) // _COLORRED
+		else if(typecolor == _COLORRED)
 		{
 			textMesh.color=Color.red;
 			textMesh.color2=Color.red;

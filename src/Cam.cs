@@ -11,7 +11,7 @@ public class Cam : MonoBehaviour {
 	void Start () {
 		// 16:9 reference ratio, 1920/1080.
 		float baseRatio = 1.77777777778f;
-		float currentRatio = (float)Screen.width / (float)Screen.height;
+		float currentRatio = (float)Screen.width / Screen.height;
 		// Wider screens, above 1.4 such as 16:10 or 16:9, keep the full viewport.
 		if (currentRatio > 1.4f) {
 			return;

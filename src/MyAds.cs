@@ -246,7 +246,6 @@ public class MyAds : MonoBehaviour {
 		{
 			WWW wwwTexture = new WWW(MyAdsClass[index]._LinkImage);
 			yield return wwwTexture;
-			_SpriteAdsGame[index]=new Sprite();
 			Texture2D t = new Texture2D(72, 72, TextureFormat.DXT1, false);
 			wwwTexture.LoadImageIntoTexture(t);
 			_SpriteAdsGame[index] = Sprite.Create(t, new Rect(0, 0, 72, 72), new Vector2(0.5f, 0.5f), 100);

@@ -132,8 +132,7 @@ public class SaveGame : MonoBehaviour
 
     public int LoadItemInt(string db)
     {
-        int result = PlayerPrefs.GetInt(db);
-        return result;
+        return PlayerPrefs.GetInt(db);
     }
 
     public void SaveCount()
@@ -153,15 +152,13 @@ public class SaveGame : MonoBehaviour
     public void Savedata(GuardedInt data, string name)
     {
         PlayerPrefs.SetInt(name, data.Get());
-        string templastsafe = name + "Ex";
-        PlayerPrefs.SetInt(templastsafe, data.GetNativeEx());
+        PlayerPrefs.SetInt(name + "Ex", data.GetNativeEx());
     }
 
     public GuardedInt Loaddata(string name)
     {
         int res = PlayerPrefs.GetInt(name);
-        string templastsafe = name + "Ex";
-        int lastsafe = PlayerPrefs.GetInt(templastsafe);
+        int lastsafe = PlayerPrefs.GetInt(name + "Ex");
 
         GuardedInt data = this.gameObject.AddComponent<GuardedInt>();
         data.Set(0);

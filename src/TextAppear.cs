@@ -99,8 +99,7 @@ public class TextAppear : MonoBehaviour {
 	{
 		// SetUp is called before SetActive, so OnEnable sees this call's position and duration.
 		GameObject obj = PoolPlayer.current.GetPoolObject(0);
-		TextAppear continuous = obj.GetComponent<TextAppear>();
-		continuous.SetUp(pos,text,color,typemove,time);
+		obj.GetComponent<TextAppear>().SetUp(pos,text,color,typemove,time);
 		obj.SetActive(true);
 	}
 	public void SetActiveMove()
@@ -138,7 +137,7 @@ public class TextAppear : MonoBehaviour {
 	/// </summary>
 	public Transform transform {
 		get {
-			if( !(bool)_transform)
+			if( !_transform)
 			{
 				_transform=base.transform;
 			}

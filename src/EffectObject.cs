@@ -22,9 +22,9 @@ public class EffectObject : MonoBehaviour {
 	}
 
 	public void  EffectZoom(GameObject g){
-		EffectZoom1 (g);
+		EffectZoomStart (g);
 	}
-	private void EffectZoom1(GameObject g){
+	private void EffectZoomStart(GameObject g){
 		// The first scale seen for the object is kept, so a zoom started during another ends there too.
 		if (_Object != g) {
 			_Object = g;
@@ -33,9 +33,9 @@ public class EffectObject : MonoBehaviour {
 		float scaleO = _Scale;
 		// Grows from a quarter of the start scale to double it, then shrinks back; e.g. 1 goes
 		// 0.25 to 2 then back to 1.
-		StartCoroutine (EffectZoom2(g, scaleO/4,scaleO));
+		StartCoroutine (EffectZoomGrow(g, scaleO/4,scaleO));
 	}
-	IEnumerator EffectZoom2(GameObject g, float scale, float origin)
+	IEnumerator EffectZoomGrow(GameObject g, float scale, float origin)
 	{
 		if (scale < origin+origin) {
 			scale += 0.1f;
@@ -43,18 +43,18 @@ public class EffectObject : MonoBehaviour {
 			// Each step starts a new coroutine rather than looping, one frame-scaled wait per 0.1
 			// step.
 			yield return new WaitForSeconds(0.9f * Time.deltaTime);
-			StartCoroutine (EffectZoom2(g, scale,origin));
+			StartCoroutine (EffectZoomGrow(g, scale,origin));
 		} else {
-			StartCoroutine (EffectZoom3(g, scale,origin));
+			StartCoroutine (EffectZoomShrink(g, scale,origin));
 		}
 	}
-	IEnumerator EffectZoom3(GameObject g, float scale,float origin)
+	IEnumerator EffectZoomShrink(GameObject g, float scale,float origin)
 	{
 		if (scale > origin) {
 			scale -= 0.05f;
 			g.transform.localScale = new Vector3 (scale, scale, 1f);
 			yield return new WaitForSeconds(0.2f * Time.deltaTime);
-			StartCoroutine (EffectZoom3(g, scale,origin));
+			StartCoroutine (EffectZoomShrink(g, scale,origin));
 		} else {
 			// Snaps to the exact start scale so the 0.05 steps leave no drift.
 			scale = origin;

@@ -5,7 +5,7 @@ public class SaveGame : MonoBehaviour
     public static SaveGame current;
     public string _saveMap;
     private string _dbMap = "dbMap1";
-    private string[] temp;
+    private string[] _cells;
     public string _dbCount = "cc1";
     public int _count;
 
@@ -91,7 +91,7 @@ public class SaveGame : MonoBehaviour
     public void LoadMap()
     {
         _saveMap = PlayerPrefs.GetString(_dbMap);
-        temp = _saveMap.Split('-');
+        _cells = _saveMap.Split('-');
 
         // The leading "-" makes element 0 empty, so cells start at element 1. The board size must
         // match the one that was saved.
@@ -101,7 +101,7 @@ public class SaveGame : MonoBehaviour
         {
             for (int k = 1; k <= PlayGame._Cot; k++)
             {
-                PlayGame.current._Matrix[i][k] = int.Parse(current.temp[j]);
+                PlayGame.current._Matrix[i][k] = int.Parse(current._cells[j]);
                 if (PlayGame.current._Matrix[i][k] != 0)
                 {
                     PlayGame._CountAllAnimal++;
@@ -158,7 +158,7 @@ public class SaveGame : MonoBehaviour
     public GuardedInt Loaddata(string name)
     {
         int res = PlayerPrefs.GetInt(name);
-        int lastsafe = PlayerPrefs.GetInt(name + "Ex");
+        int resEx = PlayerPrefs.GetInt(name + "Ex");
 
         GuardedInt data = this.gameObject.AddComponent<GuardedInt>();
         data.Set(0);
@@ -166,7 +166,7 @@ public class SaveGame : MonoBehaviour
         // A value passes if it matches its companion minus Offset, is 0, or no save is counted
         // yet. Unless _count was loaded or set first, it is 0 and every value passes. A mismatch
         // yields -1 and raises the Hack flag.
-        if (res == (lastsafe - GuardedInt.Offset) || _count == 0 || res == 0)
+        if (res == (resEx - GuardedInt.Offset) || _count == 0 || res == 0)
         {
             data.Set(res);
         }

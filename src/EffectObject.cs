@@ -30,10 +30,9 @@ public class EffectObject : MonoBehaviour {
 			_Object = g;
 			_Scale = g.transform.localScale.x;
 		}
-		float scaleO = _Scale;
 		// Grows from a quarter of the start scale to double it, then shrinks back; e.g. 1 goes
 		// 0.25 to 2 then back to 1.
-		StartCoroutine (EffectZoomGrow(g, scaleO/4,scaleO));
+		StartCoroutine (EffectZoomGrow(g, _Scale/4,_Scale));
 	}
 	IEnumerator EffectZoomGrow(GameObject g, float scale, float origin)
 	{

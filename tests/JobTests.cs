@@ -5,7 +5,7 @@ using UnityEngine.Advertisements;
 using Xunit;
 
 /// <summary>
-/// A test a job, each through the start's scene and taps.
+/// One test per job, each through the start's scene and taps.
 /// </summary>
 public class JobTests : GameTest {
 	static void TapPair (Point[] pair) {
